@@ -214,7 +214,7 @@ namespace ObveTix
             {
                 // Update message
 
-                if(e.ErrorStatus == TimerErrorArgs.errorStatusType.Running)
+                if(e.ErrorStatus == TimerErrorArgs.errorStatusType.Ok)
                 {
                     // No error
                     panelLoading.Visible = false;
