@@ -154,7 +154,7 @@ namespace ObveTix
             {
                 if (_brand == branding.Lanvetia)
                 {
-                    fileLocFromSettings = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Lanvetia\";
+                    fileLocFromSettings = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar + "Lanvetia" + Path.DirectorySeparatorChar;
                     // create default directory
                     if (!Directory.Exists(fileLocFromSettings))
                     {
@@ -163,7 +163,7 @@ namespace ObveTix
                 }
                 else
                 {
-                    fileLocFromSettings = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\SelnorenMedical\";
+                    fileLocFromSettings = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar + "SelnorenMedical" + Path.DirectorySeparatorChar;
                     // create default directory
                     if (!Directory.Exists(fileLocFromSettings))
                     {
@@ -372,14 +372,14 @@ namespace ObveTix
             // select file location
             if (fbdSetFileLoc.ShowDialog() == DialogResult.OK)
             {
-                // The trailing backslash is required, because file paths are built by plain
+                // The trailing separator is required, because file paths are built by plain
                 // concatenation of FolderPath and a file name.
-                _scopeViewControl.FolderPath = fbdSetFileLoc.SelectedPath + @"\";
+                _scopeViewControl.FolderPath = fbdSetFileLoc.SelectedPath + Path.DirectorySeparatorChar;
                 tbFileLoc.Text = _scopeViewControl.FolderPath;
                 updateFilesList();
 
                 //save setting
-                Properties.Settings.Default.FileLoc = fbdSetFileLoc.SelectedPath + @"\";
+                Properties.Settings.Default.FileLoc = fbdSetFileLoc.SelectedPath + Path.DirectorySeparatorChar;
                 Properties.Settings.Default.Save();
             }
         }
@@ -420,7 +420,7 @@ namespace ObveTix
 
                 // Reference images go to a subfolder of the study folder, which keeps them out of
                 // the main files list.
-                string directoryToSave = tbFileLoc.Text + @"\ReferenceImages" + @"\";
+                string directoryToSave = tbFileLoc.Text + Path.DirectorySeparatorChar + "ReferenceImages" + Path.DirectorySeparatorChar;
 
                 // create reference image directory
                 if (!Directory.Exists(directoryToSave))

@@ -122,7 +122,7 @@ namespace ObveTix
             {
                 if (_brand == branding.Lanvetia)
                 {
-                    defaultFoldPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Lanvetia\\";
+                    defaultFoldPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar + "Lanvetia" + Path.DirectorySeparatorChar;
                     if(!Directory.Exists(defaultFoldPath))
                     {
                         Directory.CreateDirectory(defaultFoldPath);
@@ -130,7 +130,7 @@ namespace ObveTix
                 }
                 else
                 {
-                    defaultFoldPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\SelnorenMedical\\";
+                    defaultFoldPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar + "SelnorenMedical" + Path.DirectorySeparatorChar;
                     if (!Directory.Exists(defaultFoldPath))
                     {
                         Directory.CreateDirectory(defaultFoldPath);
@@ -330,14 +330,14 @@ namespace ObveTix
 
             if (result == DialogResult.OK)
             {
-                // The trailing backslash is needed because file paths are built by plain
+                // The trailing separator is needed because file paths are built by plain
                 // concatenation onto FolderPath.
-                _scopeViewControl.FolderPath = this.fbdSetFileLoc.SelectedPath + "\\";
+                _scopeViewControl.FolderPath = this.fbdSetFileLoc.SelectedPath + Path.DirectorySeparatorChar;
                 this.tbFileLoc.Text = _scopeViewControl.FolderPath;
                 updateFilesList();
 
                 //Save to the settings file
-                Properties.Settings.Default.FileLoc = this.fbdSetFileLoc.SelectedPath + "\\";
+                Properties.Settings.Default.FileLoc = this.fbdSetFileLoc.SelectedPath + Path.DirectorySeparatorChar;
                 Properties.Settings.Default.Save();
             }
         }
@@ -373,7 +373,7 @@ namespace ObveTix
                 string filename = DateTime.Now.ToString("yyyyMMddHHmmssmmFFF") + "_" + tbStudyName.Text + "_Ref.bmp";
 
                 // Reference images go in their own subfolder, outside the files list.
-                String placePath = this.tbFileLoc.Text + "\\ReferenceImages\\";
+                String placePath = this.tbFileLoc.Text + Path.DirectorySeparatorChar + "ReferenceImages" + Path.DirectorySeparatorChar;
 
                 if(!Directory.Exists(placePath))
                 {
@@ -575,7 +575,7 @@ namespace ObveTix
             try
             {
                 string folderPath = _scopeViewControl.FolderPath;
-                // FolderPath is joined without a separator, so it must end in a backslash. Every
+                // FolderPath is joined without a separator, so it must end in a separator. Every
                 // assignment of FolderPath in this form adds one. With no selection, SelectedItem
                 // is null and the catch shows the open error.
                 string filePath = folderPath + this.lbFiles.SelectedItem.ToString();
