@@ -536,6 +536,8 @@ namespace ObveTix
                 // Lists the top level only, so the ReferenceImages subfolder is not shown.
                 // Extensions are matched case-insensitively through ToUpper.
                 string[] fileNames = Directory.GetFiles(_scopeViewControl.FolderPath);
+                // Names start with their time, so name order is time order.
+                Array.Sort(fileNames, StringComparer.Ordinal);
 
                 // populate in reverse so the most recent is on top
                 for (int i = fileNames.Length - 1; i >= 0; i--)

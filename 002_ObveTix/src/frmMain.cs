@@ -481,6 +481,8 @@ namespace ObveTix
                 string folderPath = _scopeViewControl.FolderPath;
 
                 string[] files = System.IO.Directory.GetFiles(folderPath);
+                // Names start with their time, so name order is time order.
+                Array.Sort(files, StringComparer.Ordinal);
 
                 //Iteretate through the files in reverse order so that the most recent ones will get put in the list first
                 for (int i = files.Length - 1; i >= 0; i--)
