@@ -441,7 +441,15 @@ namespace ObveTix
         {
             try
             {
-                Process.Start(tbFileLoc.Text);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono's shell execute does not hand a file to the desktop's opener.
+                    Process.Start("xdg-open", "\"" + tbFileLoc.Text + "\"");
+                }
+                else
+                {
+                    Process.Start(tbFileLoc.Text);
+                }
             }
             catch
             {
@@ -645,7 +653,15 @@ namespace ObveTix
 
                 if (File.Exists(filePathToOpen))
                 {
-                    Process.Start(filePathToOpen);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    {
+                        // Mono's shell execute does not hand a file to the desktop's opener.
+                        Process.Start("xdg-open", "\"" + filePathToOpen + "\"");
+                    }
+                    else
+                    {
+                        Process.Start(filePathToOpen);
+                    }
                 }
                 else
                 {

@@ -393,7 +393,15 @@ namespace ObveTix
             try
             {
                 // Starting a folder path opens it in the shell's file browser.
-                System.Diagnostics.Process.Start(tbFileLoc.Text);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono's shell execute does not hand a file to the desktop's opener.
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + tbFileLoc.Text + "\"");
+                }
+                else
+                {
+                    System.Diagnostics.Process.Start(tbFileLoc.Text);
+                }
             }
             catch
             {
@@ -583,7 +591,15 @@ namespace ObveTix
                 string filePath = folderPath + this.lbFiles.SelectedItem.ToString();
                 if (File.Exists(filePath))
                 {
-                    System.Diagnostics.Process.Start(filePath);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    {
+                        // Mono's shell execute does not hand a file to the desktop's opener.
+                        System.Diagnostics.Process.Start("xdg-open", "\"" + filePath + "\"");
+                    }
+                    else
+                    {
+                        System.Diagnostics.Process.Start(filePath);
+                    }
                 }
                 else
                 {
