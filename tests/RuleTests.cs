@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Reflection;
+using AForge.Controls;
+using ObveTix.Properties;
+using static ObveTix.Tests.Ui;
+
+namespace ObveTix.Tests
+{
+    /// <summary>The rules of ScopeViewController that the jobs rest on.</summary>
+    static class RuleTests
+    {
+        [Test]
+        public static void SetRemoteCapture_MatchesWholeMonikersExactly()
+        {
+            ScopeViewController controller = new ScopeViewController(new VideoSourcePlayer(), "");
+            FieldInfo allowed = typeof(ScopeViewController).GetField("_remCaptAllowed", BindingFlags.Instance | BindingFlags.NonPublic);
+            controller._currentCamMoniker = "@cam:1";
+
+            foreach (string excluded in new[] { "@cam:1,", "@cam:0,@cam:1", "@cam:1" })
+            {
+                controller.setRemoteCapture(excluded);
+                Equal(false, (bool)allowed.GetValue(controller), "remote capture with exclusions '" + excluded + "'");
+            }
+            foreach (string notExcluded in new[] { "", "@cam:0, @cam:1", "@cam:10,", "@CAM:1," })
+            {
+                controller.setRemoteCapture(notExcluded);
+                Equal(true, (bool)allowed.GetValue(controller), "remote capture with exclusions '" + notExcluded + "'");
+            }
+            controller.Close();
+        }
+
+        [Test]
+        public static void LoadVideoDevice_FallsBackToTheFirstCameraAndSize()
+        {
+            ScopeViewController controller = new ScopeViewController(new VideoSourcePlayer(), "");
+            string[] monikers = Monikers();
+
+            Settings.Default.VideoDeviceName = "Webcam";
+            Check(controller.loadVideoDeviceOnStartup("Webcam", 135, 240), "a camera loaded");
+            Equal("Webcam 240x135", controller.VideoDeviceName + " " + controller.VideoDeviceWidth + "x" + controller.VideoDeviceHeight, "the saved camera and size");
+            Equal(monikers[1], controller._currentCamMoniker, "the saved camera's moniker");
+            controller.Close();
+
+            Settings.Default.VideoDeviceName = "Unplugged";
+            Check(controller.loadVideoDeviceOnStartup("Unplugged", 135, 320), "a camera loaded");
+            Equal("Scope 320x240", controller.VideoDeviceName + " " + controller.VideoDeviceWidth + "x" + controller.VideoDeviceHeight, "the first camera and its first size");
+            Equal(monikers[0], controller._currentCamMoniker, "the first camera's moniker");
+            Equal(0.75, controller.VidWidthFactor, "the height per width");
+            controller.Close();
+
+            Environment.SetEnvironmentVariable("STANDIN_CAMERAS", ";");
+            Check(!controller.loadVideoDeviceOnStartup("Unplugged", 0, 0), "no camera loaded when there is none");
+        }
+
+        [Test]
+        public static void StartCapture_IsRefusedWhileAPictureIsArmedOrARecordingRuns()
+        {
+            ScopeViewController controller = LoadedController();
+            File.WriteAllText(StallFile, "");
+
+            Check(controller.startCapture(), "a picture armed");
+            Check(!controller.startCapture(), "a second picture refused while one is armed");
+            File.Delete(StallFile);
+            WaitFor(() => Files("*.bmp").Length == 1, "the armed picture taken");
+            WaitFor(() => controller.startCapture(), "a new picture once the last is taken");
+            WaitFor(() => Files("*.bmp").Length == 2, "the second picture taken");
+
+            controller.CaptureMode = ScopeViewController.CaptureModeType.Video;
+            Check(controller.startCapture(), "a recording started");
+            Check(!controller.startCapture(), "a second start refused while recording");
+            controller.stopCapture();
+            Check(!controller.VideoRecordingNow, "the recording stopped");
+            controller.Close();
+        }
+
+        [Test]
+        public static void StartCapture_SkipsTheStartFramesBeforeThePicture()
+        {
+            ScopeViewController controller = LoadedController();
+            int frames = 0;
+            int framesBeforePicture = -1;
+            controller.VideoDevice.NewFrame += (s, e) => frames++;
+            controller.VideoStatusChanged += (s, e) => framesBeforePicture = frames;
+
+            File.WriteAllText(StallFile, "");
+            int seen;
+            do
+            {
+                seen = frames;
+                Pump(200);
+            }
+            while (frames != seen);
+            controller.startCapture();
+            frames = 0;
+            File.Delete(StallFile);
+
+            WaitFor(() => framesBeforePicture >= 0, "the picture taken");
+            Equal(4, framesBeforePicture, "frames passed over before the picture");
+            controller.Close();
+        }
+
+        /// <summary>A controller running the first stand-in camera, with remote capture off.</summary>
+        static ScopeViewController LoadedController()
+        {
+            ScopeViewController controller = new ScopeViewController(new VideoSourcePlayer(), Settings.Default.CamMonikerExclusions);
+            Check(controller.loadVideoDeviceOnStartup("", 0, 0), "a camera loaded");
+            controller.FolderPath = Folder;
+            controller.StudyName = "Rule";
+            WaitFor(() => controller.VideoDevice.IsRunning, "the camera running");
+            return controller;
+        }
+    }
+}
