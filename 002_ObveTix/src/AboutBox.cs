@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace ObveTix
@@ -9,8 +10,9 @@ namespace ObveTix
         public AboutBox()
         {
             InitializeComponent();
-            labProduct.Text = Application.ProductName;
-            labVersion.Text = "Version " + Application.ProductVersion;
+            Assembly program = typeof(AboutBox).Assembly;
+            labProduct.Text = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(program, typeof(AssemblyProductAttribute))).Product;
+            labVersion.Text = "Version " + program.GetName().Version.ToString(3);
         }
 
         private void bOk_Click(object sender, EventArgs e)
