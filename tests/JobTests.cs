@@ -401,7 +401,7 @@ namespace ObveTix.Tests
             {
                 File.Delete(old);
             }
-            Settings.Default.DebugLogging = true;
+            Settings.Default["DebugLogging"] = true;
 
             Start();
 

@@ -58,7 +58,7 @@ namespace ObveTix.Tests
             Settings.Default.FileLoc = Folder;
             Settings.Default.StudyName = "Study";
             Settings.Default.CamMonikerExclusions = string.Join(",", Monikers()) + ",";
-            Settings.Default.DebugLogging = false;
+            Settings.Default["DebugLogging"] = false;
             Settings.Default.Save();
 
             Messages.Clear();

@@ -1,6 +1,6 @@
 namespace ObveTix.Properties {
     /// <summary>
-    ///   The user settings of the program. Their defaults also stand in App.config.
+    ///   The settings of the program. Their defaults also stand in App.config.
     /// </summary>
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
@@ -79,14 +79,15 @@ namespace ObveTix.Properties {
             }
         }
         
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        /// <summary>
+        ///   Set in ObveTix.exe.config. Application-scoped, since Mono reads no user-scoped
+        ///   value from there.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool DebugLogging {
             get {
                 return ((bool)(this["DebugLogging"]));
-            }
-            set {
-                this["DebugLogging"] = value;
             }
         }
     }
