@@ -1,6 +1,6 @@
 namespace ObveTix.Properties {
     /// <summary>
-    ///   The settings of the program. Their defaults also stand in App.config.
+    ///   The settings of the program. DebugLogging also stands in App.config.
     /// </summary>
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
