@@ -100,6 +100,26 @@ namespace ObveTix.Tests
             controller.Close();
         }
 
+        [Test]
+        public static void Logging_StartsANewFilePast10000Lines()
+        {
+            string name = "ObveTixRollover" + Guid.NewGuid().ToString("N");
+            Func<string[]> files = () => Directory.GetFiles(Path.GetTempPath(), "*" + name + "*.txt");
+            Logging log = new Logging(name);
+
+            for (int line = 0; line <= 10000; line++)
+            {
+                log.addLog("line " + line);
+            }
+            WaitFor(() => files().Length == 1 && File.ReadAllLines(files()[0]).Length == 10001, "10001 lines in the first file", 3000);
+            log.addLog("the next line");
+            WaitFor(() => files().Length == 2, "a second file", 3000);
+            foreach (string file in files())
+            {
+                File.Delete(file);
+            }
+        }
+
         /// <summary>A controller running the first stand-in camera, with remote capture off.</summary>
         static ScopeViewController LoadedController()
         {
