@@ -36,6 +36,7 @@ namespace ObveTix.Tests
             Equal(Folder, Find<TextBox>(form, "tbFileLoc").Text, "the study folder");
             Equal("20240101101000000_Knee.BMP|2024010110050005000_Knee.avi|20240101100000000_Knee.bmp", string.Join("|", Listed(form)), "the files list");
             Check(CaptureControls.All(c => Find<Control>(form, c).Enabled), "the capture controls on");
+            Equal("", string.Join("|", Messages), "no message");
 
             long first = Digest(Player(form).GetCurrentVideoFrame());
             WaitFor(() => Digest(Player(form).GetCurrentVideoFrame()) != first, "the picture to move");
@@ -86,7 +87,7 @@ namespace ObveTix.Tests
             }
 
             Raise(form, "OnKeyPress", new KeyPressEventArgs(' '));
-            WaitFor(() => Files("*.bmp").Length == 2, "a picture from the space bar");
+            WaitFor(() => Listed(form).Length == 2, "a picture from the space bar");
         }
 
         [Test]
@@ -98,6 +99,7 @@ namespace ObveTix.Tests
             Click(form, "bCapture");
             Button capture = Find<Button>(form, "bCapture");
             WaitFor(() => capture.Text == "Stop Video", "Stop Video");
+            Equal("", string.Join("|", Messages), "no message");
             Check(RecordingLocks.All(c => !Find<Control>(form, c).Enabled), "mode, settings and folder locked");
             Equal("Recording...", Find<Label>(form, "labStatus").Text, "the status");
             Equal(1, Files("*.avi").Length, "a recording");

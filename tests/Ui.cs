@@ -74,6 +74,8 @@ namespace ObveTix.Tests
         {
             File.Delete(StallFile);
             File.Delete(LostFile);
+            // lets a picture's notification and list refresh finish in the form that took it
+            Pump(500);
             foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
             {
                 form.Close();
@@ -150,13 +152,13 @@ namespace ObveTix.Tests
             on.Invoke(control, new object[] { args ?? EventArgs.Empty });
         }
 
-        /// <summary>Answers the first visible form that matches, from a timer on this thread.</summary>
+        /// <summary>Answers the newest visible form that matches, from a timer on this thread.</summary>
         public static void Answer(Func<Form, bool> match, Action<Form> answer, bool everyTime = false, int interval = 50)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = interval };
             timer.Tick += (s, e) =>
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && match(f));
                 if (form != null)
                 {
                     if (!everyTime)
