@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using AForge.Controls;
@@ -83,14 +84,7 @@ namespace ObveTix.Tests
             controller.VideoDevice.NewFrame += (s, e) => frames++;
             controller.VideoStatusChanged += (s, e) => framesBeforePicture = frames;
 
-            File.WriteAllText(StallFile, "");
-            int seen;
-            do
-            {
-                seen = frames;
-                Pump(200);
-            }
-            while (frames != seen);
+            StopFrames(() => frames);
             controller.startCapture();
             frames = 0;
             File.Delete(StallFile);
@@ -98,6 +92,48 @@ namespace ObveTix.Tests
             WaitFor(() => framesBeforePicture >= 0, "the picture taken");
             Equal(4, framesBeforePicture, "frames passed over before the picture");
             controller.Close();
+        }
+
+        [Test]
+        public static void StartCapture_SkipsTheStartFramesBeforeTheVideo()
+        {
+            ScopeViewController controller = LoadedController();
+            controller.CaptureMode = ScopeViewController.CaptureModeType.Video;
+            int frames = 0;
+            controller.VideoDevice.NewFrame += (s, e) => frames++;
+
+            StopFrames(() => frames);
+            controller.startCapture();
+            frames = 0;
+            File.Delete(StallFile);
+            WaitFor(() => frames >= 2, "two frames");
+            StopFrames(() => frames);
+            Check(frames <= 4, "no more than the 4 start frames, not " + frames);
+            controller.stopCapture();
+
+            Process probe = Process.Start(new ProcessStartInfo("ffprobe", "-v error -count_frames -select_streams v:0 -show_entries stream=nb_read_frames -of csv=p=0 \"" + Folder + Files("*.avi")[0] + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            string written = probe.StandardOutput.ReadToEnd().Trim();
+            probe.WaitForExit();
+            int count;
+            Check(!int.TryParse(written, out count) || count == 0, "no start frame in the video, not " + written);
+            controller.Close();
+        }
+
+        /// <summary>Holds the stand-in camera's frames back and waits until they stop coming.</summary>
+        static void StopFrames(Func<int> frames)
+        {
+            File.WriteAllText(StallFile, "");
+            int seen;
+            do
+            {
+                seen = frames();
+                Pump(200);
+            }
+            while (frames() != seen);
         }
 
         [Test]
