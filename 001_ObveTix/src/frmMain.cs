@@ -441,15 +441,7 @@ namespace ObveTix
         {
             try
             {
-                if (Environment.OSVersion.Platform == PlatformID.Unix)
-                {
-                    // Mono's shell execute does not hand a file to the desktop's opener.
-                    Process.Start("xdg-open", "\"" + tbFileLoc.Text + "\"");
-                }
-                else
-                {
-                    Process.Start(tbFileLoc.Text);
-                }
+                openWithDesktop(tbFileLoc.Text);
             }
             catch
             {
@@ -642,6 +634,22 @@ namespace ObveTix
             }
         }
 
+        /// <summary>
+        /// Hands a file or folder to the desktop's opener. Mono's shell execute does not
+        /// reach xdg-open, so it is named there.
+        /// </summary>
+        private void openWithDesktop(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start("xdg-open", "\"" + path + "\"");
+            }
+            else
+            {
+                Process.Start(path);
+            }
+        }
+
         private void lbFiles_DoubleClick(object sender, EventArgs e)
         {
             // launch default program and show selected file 
@@ -653,15 +661,7 @@ namespace ObveTix
 
                 if (File.Exists(filePathToOpen))
                 {
-                    if (Environment.OSVersion.Platform == PlatformID.Unix)
-                    {
-                        // Mono's shell execute does not hand a file to the desktop's opener.
-                        Process.Start("xdg-open", "\"" + filePathToOpen + "\"");
-                    }
-                    else
-                    {
-                        Process.Start(filePathToOpen);
-                    }
+                    openWithDesktop(filePathToOpen);
                 }
                 else
                 {

@@ -393,15 +393,7 @@ namespace ObveTix
             try
             {
                 // Starting a folder path opens it in the shell's file browser.
-                if (Environment.OSVersion.Platform == PlatformID.Unix)
-                {
-                    // Mono's shell execute does not hand a file to the desktop's opener.
-                    System.Diagnostics.Process.Start("xdg-open", "\"" + tbFileLoc.Text + "\"");
-                }
-                else
-                {
-                    System.Diagnostics.Process.Start(tbFileLoc.Text);
-                }
+                openWithDesktop(tbFileLoc.Text);
             }
             catch
             {
@@ -579,6 +571,22 @@ namespace ObveTix
             }
         }
 
+        /// <summary>
+        /// Hands a file or folder to the desktop's opener. Mono's shell execute does not
+        /// reach xdg-open, so it is named there.
+        /// </summary>
+        private void openWithDesktop(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + path + "\"");
+            }
+            else
+            {
+                System.Diagnostics.Process.Start(path);
+            }
+        }
+
         private void lbFiles_DoubleClick(object sender, EventArgs e)
         {
             //Open the file that was just double clicked in the listbox
@@ -591,15 +599,7 @@ namespace ObveTix
                 string filePath = folderPath + this.lbFiles.SelectedItem.ToString();
                 if (File.Exists(filePath))
                 {
-                    if (Environment.OSVersion.Platform == PlatformID.Unix)
-                    {
-                        // Mono's shell execute does not hand a file to the desktop's opener.
-                        System.Diagnostics.Process.Start("xdg-open", "\"" + filePath + "\"");
-                    }
-                    else
-                    {
-                        System.Diagnostics.Process.Start(filePath);
-                    }
+                    openWithDesktop(filePath);
                 }
                 else
                 {
