@@ -17,6 +17,7 @@ namespace AForge.Video.FFMPEG
         private int _height;
         private int _frameRate;
         private long _framesWritten;
+        private byte[] _pixels;
 
         public void Open(string fileName, int width, int height, int frameRate)
         {
@@ -35,6 +36,7 @@ namespace AForge.Video.FFMPEG
             _height = height;
             _frameRate = frameRate;
             _framesWritten = 0;
+            _pixels = new byte[width * 3 * height];
         }
 
         /// <summary>
@@ -58,13 +60,12 @@ namespace AForge.Video.FFMPEG
                 return;
             }
 
-            byte[] pixels = new byte[_width * 3 * _height];
             BitmapData data = frame.LockBits(new Rectangle(0, 0, _width, _height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
             try
             {
                 for (int row = 0; row < _height; row++)
                 {
-                    Marshal.Copy(data.Scan0 + row * data.Stride, pixels, row * _width * 3, _width * 3);
+                    Marshal.Copy(data.Scan0 + row * data.Stride, _pixels, row * _width * 3, _width * 3);
                 }
             }
             finally
@@ -74,7 +75,7 @@ namespace AForge.Video.FFMPEG
 
             for (; _framesWritten <= place; _framesWritten++)
             {
-                _input.Write(pixels, 0, pixels.Length);
+                _input.Write(_pixels, 0, _pixels.Length);
             }
         }
 
