@@ -1,5 +1,6 @@
 // Stand-in for AForge.NET (AForge.Video.DirectShow): stand-in cameras instead of DirectShow devices.
-// STANDIN_CAMERAS lists them, e.g. "Scope=640x480,320x240;Webcam=1280x720" (unset: those two; empty: none).
+// STANDIN_CAMERAS lists them, e.g. "Scope=640x480,320x240;Webcam=1280x720" (unset: those two; empty: none;
+// "Name=": a camera that lists no resolution).
 // While standin-camera.stall exists in the temp folder a running camera sends no frames (the scope's
 // button); while standin-camera.lost exists it acts as a camera pulled out.
 using System;
@@ -52,7 +53,7 @@ namespace AForge.Video.DirectShow
             {
                 string[] nameAndSizes = camera.Split('=');
                 List<VideoCapabilities> sizes = new List<VideoCapabilities>();
-                foreach (string size in nameAndSizes[1].Split(','))
+                foreach (string size in nameAndSizes[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] wh = size.Trim().Split('x');
                     sizes.Add(new VideoCapabilities(new Size(int.Parse(wh[0]), int.Parse(wh[1]))));
