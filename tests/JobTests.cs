@@ -405,9 +405,18 @@ namespace ObveTix.Tests
             }
             Settings.Default["DebugLogging"] = true;
 
-            Start();
+            frmMain form = Start();
 
             WaitFor(() => Directory.GetFiles(Path.GetTempPath(), "*" + LogName + "*.txt").Any(f => File.ReadAllText(f).Contains("Initializing Scope View Controller")), "the log written", 2500);
+
+            // a write that finds the log file locked keeps its messages for the next one
+            string log = Directory.GetFiles(Path.GetTempPath(), "*" + LogName + "*.txt").Single();
+            using (new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                Click(form, "bCapture");
+                Pump(1500);
+            }
+            WaitFor(() => File.ReadAllText(log).Contains("Capture Started OK = True"), "the message logged once the file is free", 2500);
         }
 
         [Test]

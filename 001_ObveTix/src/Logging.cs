@@ -65,15 +65,22 @@ namespace ObveTix
             {
                 lock (_locker)
                 {
-                    using (StreamWriter outfile = new StreamWriter(_logPath, true))
+                    try
                     {
-                        foreach (string log in _logList)
+                        using (StreamWriter outfile = new StreamWriter(_logPath, true))
                         {
-                            outfile.WriteLine(log);
-                            _logCount++;
+                            foreach (string log in _logList)
+                            {
+                                outfile.WriteLine(log);
+                                _logCount++;
+                            }
                         }
+                        _logList.Clear();
                     }
-                    _logList.Clear();
+                    catch (IOException)
+                    {
+                        // The file is locked or the disk failed: the messages wait for the next write.
+                    }
                 }
             }
 

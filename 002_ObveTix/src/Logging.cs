@@ -64,18 +64,25 @@ namespace ObveTix
             // not dropped by the Clear below.
             lock (_locker)
             {               
-                using (StreamWriter sw = new StreamWriter(_logPath, true))
+                try
                 {
-                    foreach (String log in _logList)
+                    using (StreamWriter sw = new StreamWriter(_logPath, true))
                     {
-                        sw.WriteLine(log);
-                        // Counts lines in the current file. A file is only replaced after a whole
-                        // batch, so it can pass _maxLogCount by up to one batch.
-                        _logCount++;
+                        foreach (String log in _logList)
+                        {
+                            sw.WriteLine(log);
+                            // Counts lines in the current file. A file is only replaced after a
+                            // whole batch, so it can pass _maxLogCount by up to one batch.
+                            _logCount++;
+                        }
                     }
-                }
 
-                _logList.Clear();
+                    _logList.Clear();
+                }
+                catch (IOException)
+                {
+                    // The file is locked or the disk failed: the messages wait for the next write.
+                }
             }       
 
             //If file too big then create a new file
