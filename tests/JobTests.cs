@@ -334,7 +334,7 @@ namespace ObveTix.Tests
         }
 
         [Test]
-        public static void Settings_WithNoCameraSaysSoAndKeepsOkOff()
+        public static void Settings_WithNoCameraOrNoResolutionSaysSoAndKeepsOkOff()
         {
             Environment.SetEnvironmentVariable("STANDIN_CAMERAS", ";");
             frmMain form = Start();
@@ -351,6 +351,19 @@ namespace ObveTix.Tests
 
             Equal("No video devices found", shown, "the device list");
             Check(!okEnabled, "OK off");
+
+            Environment.SetEnvironmentVariable("STANDIN_CAMERAS", "Scope=320x240;Bare=");
+            Answer<frmSettings>(d =>
+            {
+                Find<ListBox>(d, "lbVideoDeviecs").SelectedIndex = 1;
+                shown = string.Join("|", Find<ListBox>(d, "lbResolution").Items.Cast<object>());
+                okEnabled = Find<Button>(d, "bOk").Enabled;
+                Click(d, "bCancel");
+            });
+            Click(form, "bSettings");
+
+            Equal("Not supported", shown, "the resolutions of a camera that lists none");
+            Check(!okEnabled, "OK off for a camera that lists no resolution");
         }
 
         [Test]

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using AForge.Controls;
 using ObveTix.Properties;
 using static ObveTix.Tests.Ui;
@@ -52,6 +53,37 @@ namespace ObveTix.Tests
 
             Environment.SetEnvironmentVariable("STANDIN_CAMERAS", ";");
             Check(!controller.loadVideoDeviceOnStartup("Unplugged", 0, 0), "no camera loaded when there is none");
+            Environment.SetEnvironmentVariable("STANDIN_CAMERAS", "Bare=");
+            Check(!controller.loadVideoDeviceOnStartup("Bare", 0, 0), "no camera loaded when it lists no resolution");
+        }
+
+        [Test]
+        public static void ChangeVideoDevice_SaysSoWhenTheCameraIsNotChanged()
+        {
+            ScopeViewController controller = LoadedController();
+            Settings.Default.VideoDeviceName = "Webcam";
+            controller.CaptureMode = ScopeViewController.CaptureModeType.Video;
+            Check(controller.startCapture(), "a recording started");
+
+            Check(!controller.changeVideoDevice(null, "Webcam", 135, 240, ""), "no change while recording");
+            Equal("Scope", controller.VideoDeviceName, "the camera while recording");
+            controller.stopCapture();
+
+            Environment.SetEnvironmentVariable("STANDIN_CAMERAS", ";");
+            Check(!controller.changeVideoDevice(null, "Webcam", 135, 240, ""), "no change when there is no camera");
+            Environment.SetEnvironmentVariable("STANDIN_CAMERAS", Cameras);
+            Check(controller.changeVideoDevice(null, "Webcam", 135, 240, ""), "a change to the Webcam");
+            // a change that comes while a frame is being handled: the frame is held at its first
+            // lock until the change has begun
+            object frameLock = typeof(ScopeViewController).GetField("_currBitmapLock", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
+            new Thread(() => { lock (frameLock) { Thread.Sleep(400); } }) { IsBackground = true }.Start();
+            Pump(100);
+            Settings.Default.VideoDeviceName = "Scope";
+            Check(controller.changeVideoDevice(null, "Scope", 240, 320, ""), "a change back to the Scope while a frame is handled");
+            Equal("Scope", controller.VideoDeviceName, "the camera after the changes");
+            WaitFor(() => controller.startCapture(), "a recording from the Scope");
+            controller.stopCapture();
+            controller.Close();
         }
 
         [Test]

@@ -491,7 +491,13 @@ namespace ObveTix
 							_pause = true;
 						}
 
+						// The lock is let go while Close waits for the camera thread, whose frame
+						// handler may be waiting for it.
+						Monitor.Exit(_threadLock);
 						this.Close();//stop video
+						Monitor.Enter(_threadLock);
+						// Close also ends the power-mode handling, which the new device still needs.
+						Microsoft.Win32.SystemEvents.PowerModeChanged += SystemEvents_PowerModeChanged;
 						retVal = loadVideoDeviceOnStartup(NewVideoDeviceName, NewVideoDeviceHeight, NewVideoDeviceWidth);
 
 						lock (_pauseLock)
@@ -499,15 +505,14 @@ namespace ObveTix
 							_pause = false;
 						}
 					}
-
-
-
-
-					retVal = true;
 				}
 				catch
 				{
 					retVal = false;
+					lock (_pauseLock)
+					{
+						_pause = false;
+					}
 				}
 			}
 
@@ -785,6 +790,11 @@ namespace ObveTix
 
 				refreshVideoCapabilites(this.VideoDevice);
 
+				// A camera that lists no resolution cannot be set up.
+				if (_videoCapabilities.Length == 0)
+				{
+					return false;
+				}
 
 
 				int defaultCapIndex = 0;

@@ -155,8 +155,8 @@ namespace ObveTix
                 lbResolution.SelectedIndex = 0;
             }
 
-            // OK becomes usable only after a device's resolutions have been listed.
-            bOk.Enabled = true;
+            // OK becomes usable only once a device has listed resolutions, not for "Not supported".
+            bOk.Enabled = videoCapabilities.Length != 0;
         }
 
         private void bOk_Click(object sender, EventArgs e)

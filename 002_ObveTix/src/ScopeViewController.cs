@@ -487,18 +487,27 @@ namespace ObveTix
                         {
                             _pause = true;
                         }
+                        // The lock is let go while Close waits for the camera thread, whose frame
+                        // handler may be waiting for it.
+                        Monitor.Exit(_threadLock);
                         Close();
+                        Monitor.Enter(_threadLock);
+                        // Close also ends the power-mode handling, which the new device still needs.
+                        Microsoft.Win32.SystemEvents.PowerModeChanged += SystemEvents_PowerModeChanged;
                         ret = loadVideoDeviceOnStartup(NewVideoDeviceName, NewVideoDeviceHeight, NewVideoDeviceWidth);
                         lock (_pauseLock)
                         {
                             _pause = false;
                         }
                     }
-                    ret = true;
                 }
                 catch
                 {
                     ret = false;
+                    lock (_pauseLock)
+                    {
+                        _pause = false;
+                    }
                 }
             }
             return ret;
@@ -748,6 +757,11 @@ namespace ObveTix
 
                 //get the video resolutions and set it for the current cam
                 refreshVideoCapabilites(VideoDevice);
+                // A camera that lists no resolution cannot be set up.
+                if (_videoCapabilities.Length == 0)
+                {
+                    return false;
+                }
                 Int32 count = 0;
                 // Both the last height and the last width must match exactly; otherwise the first
                 // listed capability is used.
