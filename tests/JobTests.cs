@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ObveTix.Properties;
@@ -40,6 +41,13 @@ namespace ObveTix.Tests
 
             long first = Digest(Player(form).GetCurrentVideoFrame());
             WaitFor(() => Digest(Player(form).GetCurrentVideoFrame()) != first, "the picture to move");
+
+            // the controller's copy of each frame is released when the next one comes
+            object controller = typeof(frmMain).GetField("_scopeViewControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            FieldInfo copy = typeof(ScopeViewController).GetField("_currentBitmap", BindingFlags.Instance | BindingFlags.NonPublic);
+            Bitmap earlier = (Bitmap)copy.GetValue(controller);
+            WaitFor(() => copy.GetValue(controller) != earlier, "a newer frame");
+            Check(Throws<ArgumentException>(() => earlier.GetPixel(0, 0)), "the earlier frame's copy released");
         }
 
         [Test]

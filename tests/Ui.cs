@@ -245,6 +245,19 @@ namespace ObveTix.Tests
             return digest;
         }
 
+        public static bool Throws<T>(Action action) where T : Exception
+        {
+            try
+            {
+                action();
+                return false;
+            }
+            catch (T)
+            {
+                return true;
+            }
+        }
+
         public static void Check(bool condition, string what)
         {
             if (!condition)

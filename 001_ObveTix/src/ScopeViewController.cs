@@ -693,6 +693,8 @@ namespace ObveTix
 				_debugLogger.addLog("Unable to save picture, saving already active");
 			}
 
+			cloneFrame.Dispose();
+
 		}
 
 		/// <summary>
@@ -1010,6 +1012,10 @@ namespace ObveTix
 			//capture most current bitmap for other threads
 			lock (_currBitmapLock)
 			{
+				if (_currentBitmap != null)
+				{
+					_currentBitmap.Dispose();
+				}
 				_currentBitmap = (Bitmap)eventArgs.Frame.Clone();//close so we can exit call back asap
 			}
 

@@ -673,6 +673,8 @@ namespace ObveTix
                     _debugLogger.addLog("Unable to save picture, saving already active");
                 }
             }
+
+            newPic.Dispose();
         }
 
         public void stopCapture()
@@ -945,7 +947,11 @@ namespace ObveTix
             lock (_currBitmapLock)
             {
                 // A copy is kept as the current bitmap, so later readers do not share the event's
-                // frame object.
+                // frame object. The copy it replaces is released.
+                if (_currentBitmap != null)
+                {
+                    _currentBitmap.Dispose();
+                }
                 _currentBitmap = (Bitmap)eventArgs.Frame.Clone();
             }
 
