@@ -106,6 +106,9 @@ namespace ObveTix
             catch (Exception exControllerInit)
             {
                 MessageBox.Show(exControllerInit.Message);
+                // Nothing works without the controller, so the program ends here.
+                this.Close();
+                return;
             }
 
             // Appended after branding, so the version follows whichever title was set.
@@ -303,7 +306,10 @@ namespace ObveTix
 
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
-            _scopeViewControl.Close();
+            if (_scopeViewControl != null)
+            {
+                _scopeViewControl.Close();
+            }
         }
 
         private void rbPicture_CheckedChanged(object sender, EventArgs e)
@@ -392,8 +398,14 @@ namespace ObveTix
             {
                 try
                 {
-                    // GDI+ keeps the file open for as long as the bitmap is alive.
+                    // GDI+ keeps the file open for as long as the bitmap is alive, so the one
+                    // replaced is released.
+                    Image oldImage = pbReferanceImage.Image;
                     pbReferanceImage.Image = new Bitmap(ofdReferenceImage.FileName);
+                    if (oldImage != null)
+                    {
+                        oldImage.Dispose();
+                    }
                 }
                 catch
                 {
@@ -410,8 +422,13 @@ namespace ObveTix
                 // get still fram from video source
                 Bitmap b = vidPlayerMain.GetCurrentVideoFrame();
 
-                // update image
+                // update image, releasing the one it replaces
+                Image oldImage = pbReferanceImage.Image;
                 pbReferanceImage.Image = b;
+                if (oldImage != null)
+                {
+                    oldImage.Dispose();
+                }
 
                 // get directory to save reference image
                 string fileName; fileName = DateTime.Now.ToString(@"yyyyMMddHHmmssmmFFF") +

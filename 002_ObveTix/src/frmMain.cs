@@ -81,6 +81,9 @@ namespace ObveTix
             catch (Exception e1)
             {
                 MessageBox.Show(e1.Message);
+                // Nothing works without the controller, so the program ends here.
+                this.Close();
+                return;
             }
             
             //Display version info: Append the version to the title of the form 
@@ -254,7 +257,10 @@ namespace ObveTix
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The controller is closed while the form and its player still exist.
-            _scopeViewControl.Close();
+            if (_scopeViewControl != null)
+            {
+                _scopeViewControl.Close();
+            }
         }
 
         private void rbPicture_CheckedChanged(object sender, EventArgs e)
@@ -351,8 +357,14 @@ namespace ObveTix
             {
                 try
                 {
-                    // Bitmap(string) keeps the file open for as long as the image is alive.
+                    // Bitmap(string) keeps the file open for as long as the image is alive, so the
+                    // one replaced is released.
+                    Image oldImage = this.pbReferanceImage.Image;
                     this.pbReferanceImage.Image = new Bitmap(this.ofdReferenceImage.FileName);
+                    if (oldImage != null)
+                    {
+                        oldImage.Dispose();
+                    }
                 }
                 catch
                 {
@@ -369,7 +381,12 @@ namespace ObveTix
                 Bitmap refImage = this.vidPlayerMain.GetCurrentVideoFrame();
                 // The frame is shown before it is saved, so a failed save still leaves it
                 // displayed.
+                Image oldImage = this.pbReferanceImage.Image;
                 this.pbReferanceImage.Image = refImage;
+                if (oldImage != null)
+                {
+                    oldImage.Dispose();
+                }
                 string filename = DateTime.Now.ToString("yyyyMMddHHmmssmmFFF") + "_" + tbStudyName.Text + "_Ref.bmp";
 
                 // Reference images go in their own subfolder, outside the files list.
