@@ -286,7 +286,7 @@ namespace ObveTix
 			// method always re-arms it.
 			_checkForCaptureTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
-			long currBytes1 = 1;//init to 1 to make sure we don't enter capture to soon (to allow video to catch up)
+			long currBytes = 1;//init to 1 to make sure we don't enter capture to soon (to allow video to catch up)
 			bool startCaptureOccured = false;
 
 			bool videoInit = false;
@@ -318,19 +318,19 @@ namespace ObveTix
 
 				lock (_threadLock)
 				{
-					currBytes1 = VideoDevice.BytesReceived;
+					currBytes = VideoDevice.BytesReceived;
 				}
 
 				// Average of this reading and the previous one. It is zero only when both are
 				// zero; for example, previous 1200 and current 0 give 600, so a single empty poll
 				// triggers nothing.
-				long tempCurrBytes = (currBytes1 + _lastBytesRead) / 2;//don't address start of capture immediately, give video a chance to catch up, remote capture only control, local capture is instantaneous
-				_lastBytesRead = currBytes1;//used to determine of new data is not being recieved
+				long averageBytes = (currBytes + _lastBytesRead) / 2;//don't address start of capture immediately, give video a chance to catch up, remote capture only control, local capture is instantaneous
+				_lastBytesRead = currBytes;//used to determine of new data is not being recieved
 
 				// With remote capture allowed, a stall in data toggles capture. When nothing is
 				// armed it starts a capture, or stops a running video. When a picture is armed it
 				// times the stall instead.
-				if (tempCurrBytes == 0)
+				if (averageBytes == 0)
 				{
 					if (!isCaptureArmed)
 					{
@@ -532,10 +532,10 @@ namespace ObveTix
 		{
 			bool started = false;
 
-			bool pas;
+			bool isPaused;
 			lock (_pauseLock)
 			{
-				pas = _pause;
+				isPaused = _pause;
 			}
 
 			bool hasBeenArmed = true;
@@ -545,7 +545,7 @@ namespace ObveTix
 			}
 
 			// Refused while paused or while a picture is still armed.
-			if (!pas && !hasBeenArmed)
+			if (!isPaused && !hasBeenArmed)
 			{
 				lock (_threadLock)
 				{
@@ -756,15 +756,15 @@ namespace ObveTix
 			if (VideoDevices.Count > 0)
 			{
 				bool devFound = false;
-				foreach (FilterInfo VideoDevice in VideoDevices)
+				foreach (FilterInfo deviceInfo in VideoDevices)
 				{
-					if (lastVideoDeviceName == VideoDevice.Name)
+					if (lastVideoDeviceName == deviceInfo.Name)
 					{
 						devFound = true;
 						//create the video device instance
-						videoDeviceMonikerString = VideoDevice.MonikerString;
-						this.VideoDevice = new VideoCaptureDevice(VideoDevice.MonikerString);
-						VideoDeviceName = VideoDevice.Name;
+						videoDeviceMonikerString = deviceInfo.MonikerString;
+						this.VideoDevice = new VideoCaptureDevice(deviceInfo.MonikerString);
+						VideoDeviceName = deviceInfo.Name;
 						break;
 					}
 				}

@@ -10,7 +10,7 @@ namespace ObveTix
         /// <summary>
         /// Stays false when closed by Cancel or the window's close box; only OK sets it.
         /// </summary>
-        public bool FormExcepted = false;
+        public bool FormAccepted = false;
         /// <summary>
         /// The monikers of the cameras chosen when OK was pressed.
         /// </summary>
@@ -40,13 +40,13 @@ namespace ObveTix
             {
                 CamExclList.Add(_camSettList[index].Moniker);
             }
-            FormExcepted = true;
+            FormAccepted = true;
             this.Close();
         }
 
         private void bCancel_Click(object sender, EventArgs e)
         {
-            FormExcepted = false;
+            FormAccepted = false;
             this.Close();
         }
     }

@@ -487,14 +487,14 @@ namespace ObveTix
                 }
 
                 // load camera exclusions from settings
-                string camyExclusions = Properties.Settings.Default.CamMonikerExclusions;
+                string camExclusions = Properties.Settings.Default.CamMonikerExclusions;
 
                 // change the video device
                 if (!_scopeViewControl.changeVideoDevice(sForm.videoDevice,
                                                         sForm.SelectedVideoDeviceName,
                                                         sForm.SelectedFrameHeight,
                                                         sForm.SelectedFrameWidth,
-                                                        camyExclusions))
+                                                        camExclusions))
                 {
                     // failed
                     MessageBox.Show("Could not change video device");
@@ -512,10 +512,10 @@ namespace ObveTix
                 if (sForm.RemCaptExclusionsSet)
                 {
                     // load camera exclusions from settings
-                    string camyExclusions = Properties.Settings.Default.CamMonikerExclusions;
+                    string camExclusions = Properties.Settings.Default.CamMonikerExclusions;
                     // Reads the exclusions back from settings, so the settings dialog must have
                     // stored them before closing.
-                    _scopeViewControl.setRemoteCapture(camyExclusions);
+                    _scopeViewControl.setRemoteCapture(camExclusions);
                 }
             }
         }

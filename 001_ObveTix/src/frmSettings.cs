@@ -182,7 +182,7 @@ namespace ObveTix
             frmExclusions frmExclObject = new frmExclusions(_camSettList);
             frmExclObject.ShowDialog();
 
-            if (frmExclObject.FormExcepted)
+            if (frmExclObject.FormAccepted)
             {
                 // Set before saving, so it stays true even if saving fails.
                 RemCaptExclusionsSet = true;

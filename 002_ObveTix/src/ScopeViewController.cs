@@ -643,12 +643,12 @@ namespace ObveTix
 
                     // PictureCaptured is not raised while CaptureEventActive is set; the file is
                     // still saved.
-                    Boolean captureEventLock = false;
+                    Boolean captureEventActive = false;
                     lock (_captureEventActiveLock)
                     {
-                        captureEventLock = _captureEventActive;
+                        captureEventActive = _captureEventActive;
                     }
-                    if (!captureEventLock)
+                    if (!captureEventActive)
                         RaiseVideoStatusEvent(VideoRecordingStatusArgs.captureEventType.PictureCaptured);
                 }
 	            catch
@@ -707,7 +707,7 @@ namespace ObveTix
         {
             Boolean ret = false;
             string VideoDeviceNameGrabbed = "";
-            string selVideoDeviceName = "";
+            string selVideoDeviceMoniker = "";
             try
             {
                 // The last camera is looked up by display name from settings. When no attached
@@ -730,7 +730,7 @@ namespace ObveTix
                     if (VideoDeviceNameGrabbed == curVideo.Name)
                     {
                         foundLastVideo = true;
-                        selVideoDeviceName = curVideo.MonikerString;
+                        selVideoDeviceMoniker = curVideo.MonikerString;
                         VideoDevice = new VideoCaptureDevice(curVideo.MonikerString);
                         this.VideoDeviceName = curVideo.Name;
                         break;
@@ -744,13 +744,13 @@ namespace ObveTix
                     }
                     //could not find last camera used - default to first camera found
                     VideoDevice = new VideoCaptureDevice(VideoDevices[0].MonikerString);
-                    selVideoDeviceName = VideoDevices[0].MonikerString;
+                    selVideoDeviceMoniker = VideoDevices[0].MonikerString;
                     this.VideoDeviceName = VideoDevices[0].Name;
                 }
                 ret = true;
 
                 //check to see if current moniker is allowed to be controlled remotely
-                _currentCamMoniker = selVideoDeviceName;
+                _currentCamMoniker = selVideoDeviceMoniker;
                 // Exclusions are compared with the moniker string, not the display name.
                 setRemoteCapture(_camMonikerStringExclusions);
 

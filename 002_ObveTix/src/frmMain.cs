@@ -78,9 +78,9 @@ namespace ObveTix
                 else
                     _scopeViewControl = new ScopeViewController(this.vidPlayerMain, camMonikerExclusions);
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message);
+                MessageBox.Show(ex.Message);
                 // Nothing works without the controller, so the program ends here.
                 this.Close();
                 return;
