@@ -56,7 +56,7 @@ namespace ObveTix
         {
             // Stopping the timer while writing keeps callbacks from overlapping when a write takes
             // longer than the interval. It is restarted at the end.
-            logTimer.Change(-1,-1);
+            logTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
             if (_logPath.Length < 0) return;
            
