@@ -44,8 +44,7 @@ namespace ObveTix
         private void createNewFile()
         {
             _logCount = 0;
-            string logName = Path.GetTempPath() + "\\" + _logName + DateTime.Now.ToString("yyyyddMMddhhmmssFFF") + ".txt";
-            _logPath = logName;
+            _logPath = Path.GetTempPath() + "\\" + _logName + DateTime.Now.ToString("yyyyddMMddhhmmssFFF") + ".txt";
         }
 
         public void addLog(String message)

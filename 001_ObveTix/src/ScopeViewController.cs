@@ -632,7 +632,7 @@ namespace ObveTix
 			}
 
 
-			Bitmap cloneFrame = (Bitmap)picture.Clone(new Rectangle(0, 0, picture.Width, picture.Height), picture.PixelFormat);//close so we can exit call back asap
+			Bitmap cloneFrame = picture.Clone(new Rectangle(0, 0, picture.Width, picture.Height), picture.PixelFormat);//close so we can exit call back asap
 
 			// Only one save runs at a time. A call made during a save is logged and its frame is
 			// not saved.
@@ -1069,8 +1069,7 @@ namespace ObveTix
 				{
 					if (isArmed && !isPaused)//picture capture
 					{
-						Bitmap currFrame = eventArgs.Frame;
-						capturePicture(currFrame);
+						capturePicture(eventArgs.Frame);
 						// Disarmed only after the save returns, so startCapture refuses a new
 						// picture until then.
 						lock (_caputreArmedLock)
@@ -1084,14 +1083,11 @@ namespace ObveTix
 					{
 						TimeSpan span = DateTime.Now-_videoCapStartTime;
 
-						Bitmap currFrame = eventArgs.Frame;
-
-				
 						try
 						{
 							// Each frame is stamped with the time since the capture started. A
 							// failed write is logged and recording goes on.
-							vFileWriter.WriteVideoFrame(currFrame, span);
+							vFileWriter.WriteVideoFrame(eventArgs.Frame, span);
 						}
 						catch (Exception er)
 						{

@@ -431,7 +431,7 @@ namespace ObveTix
                 }
 
                 // get directory to save reference image
-                string fileName; fileName = DateTime.Now.ToString(@"yyyyMMddHHmmssmmFFF") +
+                string fileName = DateTime.Now.ToString(@"yyyyMMddHHmmssmmFFF") +
                                             "_" + tbStudyName.Text +
                                             "_Ref" + ".bmp";
 

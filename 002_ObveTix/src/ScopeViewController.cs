@@ -347,7 +347,7 @@ namespace ObveTix
                 _lastBytesRead = newBytesRead;
 
                 //Step 4 - if user remote response capture met, start or stop video capture
-                if ((averageNumBytes == 0))
+                if (averageNumBytes == 0)
                 {
                     //Stop / start the video capture
                     if (!captureArmed)
@@ -764,10 +764,9 @@ namespace ObveTix
                 {
                     return false;
                 }
-                Int32 count = 0;
                 // Both the last height and the last width must match exactly; otherwise the first
                 // listed capability is used.
-                for (count = 0; count < _videoCapabilities.Length; count++)
+                for (Int32 count = 0; count < _videoCapabilities.Length; count++)
                 {
                     if ((_videoCapabilities[count].FrameSize.Height == lastHeight)
                         && (_videoCapabilities[count].FrameSize.Width == lastWidth))
@@ -792,7 +791,7 @@ namespace ObveTix
                 }
 
                 // Height over width, for example 1080 / 1920 = 0.5625.
-                VidWidthFactor = (double)VideoDevice.VideoResolution.FrameSize.Height / (float)VideoDevice.VideoResolution.FrameSize.Width;
+                VidWidthFactor = (double)VideoDevice.VideoResolution.FrameSize.Height / VideoDevice.VideoResolution.FrameSize.Width;
 
                 // setup the new video device
                 setupVideoDevice();
@@ -996,8 +995,7 @@ namespace ObveTix
                 {
                     if (captureArmed && !pause)
                     {
-                        Bitmap newFrame = eventArgs.Frame;
-                        capturePicture(newFrame);
+                        capturePicture(eventArgs.Frame);
                         lock (_caputreArmedLock)
                         {
                             // The flag is cleared after one picture, so each trigger saves exactly
@@ -1011,10 +1009,9 @@ namespace ObveTix
                         // get the elapsed time as the difference between the first frame and the current one
                         TimeSpan vFrameTime = DateTime.Now - _videoCapStartTime;
                         // write the new video frame to the file
-                        Bitmap newFrame = eventArgs.Frame;
                         try
                         {
-                            vFileWriter.WriteVideoFrame(newFrame, vFrameTime);
+                            vFileWriter.WriteVideoFrame(eventArgs.Frame, vFrameTime);
                         }
                         catch(Exception ex)
                         {

@@ -295,12 +295,7 @@ namespace ObveTix
             {
                 if (!videoNow) //either start recording
                 {
-                    bool vidCaptureSuccess = _scopeViewControl.startCapture();
-
-                    if (vidCaptureSuccess)
-                    {
-                    }
-                    else
+                    if (!_scopeViewControl.startCapture())
                         MessageBox.Show("Could not start capture");
 
                 }
@@ -313,7 +308,7 @@ namespace ObveTix
             {
                 // Picture and video modes use the same call, and the controller acts on its
                 // CaptureMode. In this mode a failed start shows no message.
-                bool picCapSuccess = _scopeViewControl.startCapture(); //Just start the capture as normal
+                _scopeViewControl.startCapture(); //Just start the capture as normal
             }
         }
 
